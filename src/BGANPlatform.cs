@@ -411,7 +411,7 @@ namespace UpgraderPlus
             // Constructor
             string configTitle = BGANPlatform.TERMINAL_TITLE;           // Name of the terminal upgrader
             string platformName = BGANPlatform.TERMINAL_PLATFORM_NAME;  // Name of the terminal upgrader
-            string defaultIP = BGANPlatform.TERMINAL_DEFAULT_IP;        // Default IP address of the terminal
+            string defaultIP = Environment.GetEnvironmentVariable("UPGRADER_TERMINAL_IP") ?? BGANPlatform.TERMINAL_DEFAULT_IP; // Default IP address of the terminal
             string imagePath = this.strHomeDirectory + "\\" + BGANPlatform.TERMINAL_LOGO_NAME;  // Path to the logo
 
             // Add 2 components into the  list
@@ -597,13 +597,13 @@ namespace UpgraderPlus
 
         private void InitializeSockets()
         {
-            sckzing = new ZingSender(BGANPlatform.TERMINAL_DEFAULT_IP, this);
+            sckzing = new ZingSender(this.strIPAddress, this);
 
-            ftp = new FtpSender(BGANPlatform.TERMINAL_DEFAULT_IP, BGANPlatform.USERNAME, BGANPlatform.PASSWORD, this);
+            ftp = new FtpSender(this.strIPAddress, BGANPlatform.USERNAME, BGANPlatform.PASSWORD, this);
 
-            telnet = new TelnetSender(BGANPlatform.TERMINAL_DEFAULT_IP, this);
+            telnet = new TelnetSender(this.strIPAddress, this);
 
-            sckTest = new ConnectionTest(BGANPlatform.TERMINAL_DEFAULT_IP, this);
+            sckTest = new ConnectionTest(this.strIPAddress, this);
         }
 
         private void InitializeUI()
@@ -871,6 +871,7 @@ namespace UpgraderPlus
 
                         this.currStateUI.UpgradingNone();
                         this.EnableUserControls();
+                        this.pic.ZingReq_GetPicReleaseInfo();
 
                         if ( blnIsManualVersionFetch == true )
                         {

@@ -173,7 +173,7 @@ namespace UpgraderPlus
             {
                 // Icon and logo share one try, so a failure loading the icon also skips the logo;
                 // the title and IP below are set in either case.
-                this.Icon = Resources.icon_brasavio;
+                this.Icon = Resources.icon_inmarsat;
                 this.productLogo.Image = Image.FromFile(config.pathLogo);
             }
             catch
@@ -326,7 +326,6 @@ namespace UpgraderPlus
                 this.configureModemInterfaceToolStripMenuItem.Enabled = allMenus.isConfigureModemEnabled;
                 this.resetModemToolStripMenuItem.Enabled = allMenus.isResetModemEnabled;
                 this.exitToolStripMenuItem.Enabled = allMenus.isExitEnabled;
-                this.swapImagesToolStripMenuItem.Enabled = allMenus.isSwapSoftwareImagesEnabled;
             });
 
             this.fileToolStripMenuItem.GetCurrentParent().Invoke((MethodInvoker)delegate {
@@ -609,12 +608,6 @@ namespace UpgraderPlus
 
         #endregion
 
-        private void swapImagesToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            // The designer starts this item disabled; only a polled MenuItemsState can enable it.
-            terminal.HandleSwapImagesMenuClicked();
-        }
-
         /// <summary>
         /// Returns the first AssemblyCopyright attribute, or an empty string when there is none.
         /// </summary>
@@ -655,8 +648,7 @@ namespace UpgraderPlus
         /// <summary>
         /// The designer's starting state matters to the code above. Only groupBox1 is visible and
         /// enabled, groupBox2 to 4 stay hidden until UpdateUI shows them, the square LED and the
-        /// progress bar are hidden, and the swap menu item is disabled. The FormClosing and Shown
-        /// handlers are wired here.
+        /// progress bar are hidden. The FormClosing and Shown handlers are wired here.
         /// </summary>
         private void InitializeComponent()
         {
@@ -672,7 +664,6 @@ namespace UpgraderPlus
             this.getSoftwareVersionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.resetModemToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.swapImagesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.aboutUpgraderToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.panelIP = new System.Windows.Forms.Panel();
@@ -776,8 +767,7 @@ namespace UpgraderPlus
             this.configureModemInterfaceToolStripMenuItem,
             this.getSoftwareVersionToolStripMenuItem,
             this.toolStripSeparator2,
-            this.resetModemToolStripMenuItem,
-            this.swapImagesToolStripMenuItem});
+            this.resetModemToolStripMenuItem});
             this.toolsToolStripMenuItem.Name = "toolsToolStripMenuItem";
             this.toolsToolStripMenuItem.Size = new System.Drawing.Size(58, 24);
             this.toolsToolStripMenuItem.Text = "&Tools";
@@ -807,14 +797,6 @@ namespace UpgraderPlus
             this.resetModemToolStripMenuItem.Size = new System.Drawing.Size(291, 26);
             this.resetModemToolStripMenuItem.Text = "Reset Modem";
             this.resetModemToolStripMenuItem.Click += new System.EventHandler(this.ResetModemToolStripMenuItem_Click);
-            // 
-            // swapImagesToolStripMenuItem
-            // 
-            this.swapImagesToolStripMenuItem.Enabled = false;
-            this.swapImagesToolStripMenuItem.Name = "swapImagesToolStripMenuItem";
-            this.swapImagesToolStripMenuItem.Size = new System.Drawing.Size(291, 26);
-            this.swapImagesToolStripMenuItem.Text = "Swap Primary Software Image";
-            this.swapImagesToolStripMenuItem.Click += new System.EventHandler(this.swapImagesToolStripMenuItem_Click);
             // 
             // helpToolStripMenuItem
             // 
@@ -1318,7 +1300,6 @@ namespace UpgraderPlus
         private System.Windows.Forms.TextBox tb4Curr;
         private System.Windows.Forms.TextBox tb4New;
         private System.Windows.Forms.Label lblIPTitle;
-        private System.Windows.Forms.ToolStripMenuItem swapImagesToolStripMenuItem;
 
         #endregion
     }

@@ -95,7 +95,7 @@ namespace UpgraderPlus
         public TerminalPlatform()
         {
             string loc = Assembly.GetExecutingAssembly().Location;
-            int s = loc.LastIndexOf('\\');
+            int s = loc.LastIndexOf(Path.DirectorySeparatorChar);
             strHomeDirectory = loc.Substring(0, s);
 
             strLocalAppDataLocation = System.Windows.Forms.Application.LocalUserAppDataPath;
@@ -235,6 +235,9 @@ namespace UpgraderPlus
         {
 
             isWaitingForResponse = true; 
+            // Handled once this connection is closed, so that a request the handler sends next is
+            // not closed with it.
+            CommunicationObject arrived = null;
 
             while (isWaitingForResponse)
             {
@@ -263,7 +266,7 @@ namespace UpgraderPlus
                         sock.Close();
                     }
 
-                    terminal.HandleDataArrival(commObject, CommunicationType.ZING);
+                    arrived = commObject;
                 }
                 catch
                 {
@@ -281,6 +284,11 @@ namespace UpgraderPlus
                     Disconnect();
                 }
             }// while (isWaitingForResponse)
+
+            if (arrived != null)
+            {
+                terminal.HandleDataArrival(arrived, CommunicationType.ZING);
+            }
         }
 
         // send() propogates the length of string to send to underlying TCP.
@@ -721,22 +729,6 @@ namespace UpgraderPlus
         UPGRADE_ANT_FW = 144,
         ANT_FW_INFO = 145,
         RELEASE_INFO = 146
-    }
-
-    public enum ZINGResponses
-    {
-        VERSION_RESPONSE = 4100,
-        RESET_RESPONSE = 4109,
-        GPS_BYPASS_MODE_RESPONSE = 4901,
-        GPS_TEST_DATA_RESPONSE = 4902,
-        CHKDSK_RESPONSE = 4146,
-        HALT_GPRS_STACK_RESPONSE = 4147,
-        PIC_REL_INFO_CNF = 4225,
-        WLAN_VERSION_CNF = 5146,
-        MEM_WRITE_CNF = 4102,
-        UPGRADE_ANT_FW_CNF = 4240,
-        ANT_FW_INFO_CNF = 4241,
-        RELEASE_INFO_CNF = 4242
     }
 
     public static class ErrorMessage

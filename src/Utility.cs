@@ -274,6 +274,28 @@ namespace UpgraderPlus
             return ">> OUT :" + DataDump(data, dataLen);
         }
 
+        /// <summary>
+        /// Puts OK and Cancel at <paramref name="top"/> of a dialog and sizes the dialog around them.
+        /// </summary>
+        public static void AddOkCancelButtons(Form dialog, int top)
+        {
+            Button btnOK = new Button();
+            btnOK.Text = "OK";
+            btnOK.DialogResult = DialogResult.OK;
+            btnOK.Location = new System.Drawing.Point(12, top);
+            Button btnCancel = new Button();
+            btnCancel.Text = "Cancel";
+            btnCancel.DialogResult = DialogResult.Cancel;
+            btnCancel.Location = new System.Drawing.Point(100, top);
+            dialog.Controls.Add(btnOK);
+            dialog.Controls.Add(btnCancel);
+            dialog.AcceptButton = btnOK;
+            dialog.CancelButton = btnCancel;
+            dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+            dialog.StartPosition = FormStartPosition.CenterScreen;
+            dialog.ClientSize = new System.Drawing.Size(390, top + 40);
+        }
+
         public static void ExitApplication()
         {
             if (Application.MessageLoop)

@@ -1,4 +1,0 @@
-namespace UpgraderPlus
-{
-    public enum ZING_AntUpdateFwOptions {SPFW_REQUESTUNITINFO_CMD = 0x01, SPFW_DOWNLOADFILE_CMD, SPFW_SENDEXIT_CMD, SPFW_SENDRESET_CMD};
-}

@@ -799,6 +799,7 @@ namespace UpgraderPlus
                         }
                         else
                         {
+                            this.blnBootRomMode = false;
                             currentVersion = this.GetVersionString(zingString);
                         }
 
@@ -1733,6 +1734,7 @@ namespace UpgraderPlus
             else
             {
                 MessageBox.Show("Please enter terminal's IP address.");
+                this.currStateUI.EnableReset();
             }
         }
 

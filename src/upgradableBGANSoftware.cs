@@ -179,6 +179,7 @@ namespace UpgraderPlus
                                     BGAN.blniMXrelease = false;
                                 }
                                 telnet.Disconnect();
+                                BGAN.SetMouseCursor(CursorType.CT_NORMAL);
                     }
                 break;
 

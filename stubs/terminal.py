@@ -30,6 +30,8 @@ class Terminal:
         self.password = args.password
         self.pic = [int(n) for n in args.pic.split('.')]
         self.release = None
+        self.sessions = set()
+        self.reboot = False
         if args.release and not os.path.exists(self.local('/tffs0/image.txt')):
             name = '/tffs0/bin/bganx_%s.%s' % (args.release.replace('.', '_'),
                                                 'hif' if args.release.startswith('8') else 'bin')
@@ -48,7 +50,13 @@ class Terminal:
             f.write(text)
 
     def boot(self):
-        """Starts the release that /tffs0/image.txt names; without one the terminal is in BOOTROM."""
+        """Starts the release that /tffs0/image.txt names; without one the terminal is in BOOTROM.
+        Like any reboot it ends the telnet sessions."""
+        for session in list(self.sessions):
+            try:
+                session.shutdown(socket.SHUT_RDWR)
+            except OSError:
+                pass
         try:
             with open(self.local('/tffs0/image.txt')) as f:
                 image = f.read().strip()
@@ -90,7 +98,7 @@ class Terminal:
         if not header.startswith('S0') or len(numbers) < 4:
             return -1
         self.pic = [int(n) for n in numbers[:4]]
-        self.boot()
+        self.reboot = True
         return 0
 
 
@@ -137,7 +145,7 @@ class FtpHandler(LineHandler):
             pass
 
     def path(self, arg):
-        return posixpath.normpath(posixpath.join(self.cwd, arg.replace('%2F', '/')))
+        return '/' + posixpath.normpath(posixpath.join(self.cwd, arg.replace('%2F', '/'))).lstrip('/')
 
     def ftp_USER(self, arg):
         self.user = arg
@@ -226,6 +234,7 @@ def value(n):
 class TelnetHandler(LineHandler):
     def handle(self):
         self.cwd = '/'
+        terminal.sessions.add(self.request)
         try:
             self.send('Username:')
             user = self.line()
@@ -237,8 +246,12 @@ class TelnetHandler(LineHandler):
             while True:
                 command = self.line()
                 self.send(''.join(self.run(c.strip()) for c in command.split(';') if c.strip()) + '-> ')
+                if terminal.reboot:
+                    terminal.reboot = False
+                    terminal.boot()
         except (EOFError, OSError):
             pass
+        terminal.sessions.discard(self.request)
 
     def path(self, arg):
         return posixpath.normpath(posixpath.join(self.cwd, arg))

@@ -106,6 +106,13 @@ namespace UpgraderPlus.Tests
                 for (int i = 0; i + 1 < args.Length; i += 2)
                 {
                     string text = args[i];
+                    if (text == "click")
+                    {
+                        Form main = null;
+                        Harness.Wait(() => (main = Application.OpenForms.OfType<FormUpgrader>().FirstOrDefault(f => f.Visible)) != null, 60, "the main window");
+                        App.Click(main, args[i + 1]);
+                        continue;
+                    }
                     App.Answer(text, args[i + 1], 60, form => { Console.WriteLine(text); Console.Out.Flush(); });
                 }
             }) { IsBackground = true }.Start();
@@ -188,6 +195,9 @@ namespace UpgraderPlus.Tests
                 loop = new Control();
                 loop.CreateControl();
                 IntPtr handle = loop.Handle;
+                // A wake-up from another thread can get lost in Mono's X11 loop; a ticking timer
+                // makes the loop look at its queue again.
+                new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
                 ready.Set();
                 Application.Run();
             });
@@ -198,25 +208,43 @@ namespace UpgraderPlus.Tests
             return loop;
         }
 
+        private static string lastStart;
+
         public App()
         {
             Environment.SetEnvironmentVariable("UPGRADER_TERMINAL_IP", "127.0.0.1");
+            // The log file is named by the second it was opened in; one program a second.
+            while (DateTime.Now.ToString("hh-mm-ss") == lastStart)
+            {
+                Thread.Sleep(50);
+            }
+            lastStart = DateTime.Now.ToString("hh-mm-ss");
+            Exception failure = null;
             Loop.BeginInvoke((MethodInvoker)(() =>
             {
-                Form = new FormUpgrader();
-                Form.FormClosed += (sender, e) => closed = true;
-                Form.Show();
+                try
+                {
+                    Form = new FormUpgrader();
+                    Form.FormClosed += (sender, e) => closed = true;
+                    Form.Show();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
                 opened.Set();
             }));
+            Assert.True(opened.WaitOne(30000), "main window opened");
+            Assert.Null(failure);
         }
 
         /// <summary> true once the main window has closed. </summary>
         public bool Ended => closed;
 
-        public void WaitOpened() => Assert.True(opened.WaitOne(30000), "main window opened");
+        private static object Field(Form form, string name) =>
+            typeof(FormUpgrader).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
-        private object Field(string name) =>
-            typeof(FormUpgrader).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+        private object Field(string name) => Field(Form, name);
 
         public T Read<T>(Func<T> read) => (T)Form.Invoke(read);
 
@@ -225,9 +253,11 @@ namespace UpgraderPlus.Tests
         public bool Enabled(string control) => Read(() => ((Control)Field(control)).Enabled);
 
         /// <summary> Clicks a button or menu item of the main window, as a user does. </summary>
-        public void Click(string name) => Form.BeginInvoke((MethodInvoker)(() =>
+        public void Click(string name) => Click(Form, name);
+
+        public static void Click(Form form, string name) => form.BeginInvoke((MethodInvoker)(() =>
         {
-            object item = Field(name);
+            object item = Field(form, name);
             if (item is ToolStripMenuItem menu) menu.PerformClick(); else ((Button)item).PerformClick();
         }));
 

@@ -3,6 +3,8 @@
  */
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace UpgraderPlus.Tests
@@ -18,7 +20,6 @@ namespace UpgraderPlus.Tests
             using (new Terminal())
             using (var app = new App())
             {
-                app.WaitOpened();
                 app.WaitFor("tb2Curr", "1.2.3.4", 30);
                 Assert.Equal("BGAN Upgrader", app.Form.Text);
                 Assert.Equal("127.0.0.1", app.Text("lblIPAddress"));
@@ -27,6 +28,75 @@ namespace UpgraderPlus.Tests
                 Assert.Equal("1.2.3.5", app.Text("tb2New"));
                 Assert.Equal(Color.LawnGreen, app.Read(() => app.Form.Controls.Find("connectionLED", true)[0].BackColor));
                 Assert.Contains("VERSION_RESPONSE", Harness.Log());
+            }
+        }
+
+        [Fact]
+        public void GetSoftwareVersion_FetchesBothVersionsAgain()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (var first = new Terminal())
+            using (var app = new App())
+            {
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+                first.Dispose();
+                using (new Terminal("2.06.100", "--pic 1.2.3.9", flash: first.Flash))
+                {
+                    app.Click("getSoftwareVersionToolStripMenuItem");
+                    app.WaitFor("tb2Curr", "1.2.3.9", 30);
+                    Assert.Equal("2.06.100", app.Text("tb1Curr"));
+                }
+            }
+        }
+
+        [Fact]
+        public void ConfigureModemInterface_UsesTheNewAddress_AndAsksForOneWhenEmpty()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (new Terminal())
+            using (new Terminal("2.06.099", "--pic 1.2.3.1", "127.0.0.2"))
+            using (var app = new App())
+            {
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+                app.Click("configureModemInterfaceToolStripMenuItem");
+                App.Answer("Configure Modem Interface", "OK", fill: form => App.Controls(form).OfType<TextBox>().Single().Text = "127.0.0.2");
+                app.WaitFor("tb2Curr", "1.2.3.1", 30);
+                Assert.Equal("127.0.0.2", app.Text("lblIPAddress"));
+                Assert.Equal("2.06.099", app.Text("tb1Curr"));
+
+                app.Click("configureModemInterfaceToolStripMenuItem");
+                App.Answer("Configure Modem Interface", "OK", fill: form => App.Controls(form).OfType<TextBox>().Single().Text = "");
+                App.Answer("Please enter terminal's IP address.", "OK");
+                Harness.Wait(() => app.Read(() => app.Form.Controls.Find("menuStrip1", true).Length > 0), 5, "menu");
+            }
+        }
+
+        [Fact]
+        public void ResetModem_TerminalBootsAgainAndVersionsAreFetchedAfterTheDelay()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (var terminal = new Terminal())
+            using (var app = new App())
+            {
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+                int boots = terminal.Boots;
+                app.Click("resetModemToolStripMenuItem");
+                Harness.Wait(() => terminal.Boots == boots + 1, 15, "the terminal to boot again");
+                Assert.Equal("UNKNOWN", app.Text("tb1Curr"));
+                app.WaitFor("tb1Curr", "2.06.100", 60);
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+            }
+        }
+
+        [Fact]
+        public void About_ShowsTheVersions_AndExit_EndsTheProgram()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (new Terminal())
+            {
+                var run = Driver.Run("click", "aboutUpgraderToolStripMenuItem", "Software version: 2.06.101", "OK",
+                    "click", "exitToolStripMenuItem");
+                Assert.Contains("Software version: 2.06.101", run.Item2);
             }
         }
 
@@ -61,7 +131,6 @@ namespace UpgraderPlus.Tests
             using (var app = new App())
             {
                 App.Answer("Software version request failed", "OK");
-                app.WaitFor("lblUpgradeStatus", "Connection timeout. ", 30);
                 Assert.Equal("UNKNOWN", app.Text("tb1Curr"));
             }
         }

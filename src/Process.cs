@@ -436,7 +436,9 @@ namespace UpgraderPlus
             }
             catch (Exception exception)
             {
-                args.errMsg = exception.ToString();
+                // The message alone: the reply codes are looked for in it, and a stack trace can
+                // hold the same digits.
+                args.errMsg = exception.Message;
                 Logging.LogMessage(EnumLogLevel.ERROR_REPORT, "FTP Error : " + exception.ToString());
 
                 // Ad-hoc workaround for an FTP problem...just chance it
@@ -445,6 +447,7 @@ namespace UpgraderPlus
                     retryFTP = false;
                     System.Threading.Thread.Sleep(500);
                     Execution(args);
+                    return;
                 }
             }
 

@@ -113,6 +113,8 @@ class ZingHandler(socketserver.BaseRequestHandler):
             self.request.sendall(answer)
         if cmd == RESET_CMD:
             terminal.boot()
+        while self.request.recv(64):  # the upgrader closes the connection once it has the answer
+            pass
 
 
 class LineHandler(socketserver.StreamRequestHandler):

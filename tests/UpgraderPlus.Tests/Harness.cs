@@ -188,6 +188,9 @@ namespace UpgraderPlus.Tests
 
         private static Control StartLoop()
         {
+            // Under Mono some of the window's 100 ms refreshes stay blocked once the window has
+            // been busy; room in the thread pool keeps the program's timers on time.
+            ThreadPool.SetMinThreads(200, 200);
             Control loop = null;
             var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
@@ -283,6 +286,10 @@ namespace UpgraderPlus.Tests
             return shown;
         }
 
+        /// <summary> Ticks the check box of a dialog that shows <paramref name="text"/>. </summary>
+        public static void Check(Form dialog, string text) =>
+            Controls(dialog).OfType<CheckBox>().Single(c => c.Text == text).Checked = true;
+
         public static IEnumerable<Control> Controls(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
@@ -326,7 +333,14 @@ namespace UpgraderPlus.Tests
         {
             if (Form != null && !Ended)
             {
-                Form.Invoke((MethodInvoker)Form.Close);
+                // A test that failed mid-upgrade must not leave the refusal to close behind.
+                Form.BeginInvoke((MethodInvoker)(() =>
+                {
+                    ((System.Timers.Timer)Field("tmrFetchUI")).Stop();
+                    typeof(FormUpgrader).GetField("isUpgrading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
+                    Form.Close();
+                }));
+                Harness.Wait(() => Ended, 10, "the window to close");
             }
         }
     }

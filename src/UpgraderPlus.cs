@@ -259,11 +259,16 @@ namespace UpgraderPlus
                     isWaitingForResponse = false;
                     commObject.data = new List<byte>(buff);
 
-                    if (IsConnected())
+                    // The answer can arrive before Send has returned; Send marks the socket
+                    // connected again when it returns, so the close waits for it.
+                    lock (sock)
                     {
-                        sock.Shutdown(SocketShutdown.Both);
-                        sock.Disconnect(true);
-                        sock.Close();
+                        if (IsConnected())
+                        {
+                            sock.Shutdown(SocketShutdown.Both);
+                            sock.Disconnect(true);
+                            sock.Close();
+                        }
                     }
 
                     arrived = commObject;
@@ -296,8 +301,11 @@ namespace UpgraderPlus
         {
             try
             {
-                sock.Send(data, 0, dataLen, SocketFlags.None);
-                tmrResponse.Start();
+                lock (sock)
+                {
+                    tmrResponse.Start();
+                    sock.Send(data, 0, dataLen, SocketFlags.None);
+                }
             }
             catch (Exception err)
             {

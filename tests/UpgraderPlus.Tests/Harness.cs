@@ -128,9 +128,13 @@ namespace UpgraderPlus.Tests
             info.EnvironmentVariables["UPGRADER_TERMINAL_IP"] = "127.0.0.1";
             using (Process process = Process.Start(info))
             {
-                string output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), "the program ended");
-                return Tuple.Create(process.ExitCode, output);
+                var output = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(120000))
+                {
+                    process.Kill();
+                    Assert.Fail("the program did not end");
+                }
+                return Tuple.Create(process.ExitCode, output.Result);
             }
         }
     }
@@ -249,7 +253,18 @@ namespace UpgraderPlus.Tests
 
         private object Field(string name) => Field(Form, name);
 
-        public T Read<T>(Func<T> read) => (T)Form.Invoke(read);
+        public T Read<T>(Func<T> read) => (T)Run(Form, read);
+
+        /// <summary> Invoke with a time limit, so that a lost call fails the test instead of hanging it. </summary>
+        public static object Run(Control control, Delegate action)
+        {
+            IAsyncResult call = control.BeginInvoke(action);
+            if (!call.AsyncWaitHandle.WaitOne(30000))
+            {
+                throw new TimeoutException("The window did not answer");
+            }
+            return control.EndInvoke(call);
+        }
 
         public string Text(string control) => Read(() => ((Control)Field(control)).Text);
 
@@ -277,7 +292,7 @@ namespace UpgraderPlus.Tests
             Form dialog = null;
             string shown = null;
             Harness.Wait(() => (dialog = FindWindow(text, out shown)) != null, seconds, "a window showing " + text);
-            dialog.Invoke((MethodInvoker)(() =>
+            dialog.BeginInvoke((MethodInvoker)(() =>
             {
                 fill?.Invoke(dialog);
                 Controls(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
@@ -340,7 +355,7 @@ namespace UpgraderPlus.Tests
                     typeof(FormUpgrader).GetField("isUpgrading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
                     Form.Close();
                 }));
-                Harness.Wait(() => Ended, 10, "the window to close");
+                Harness.Wait(() => Ended, 30, "the window to close");
             }
         }
     }

@@ -35,6 +35,7 @@ namespace UpgraderPlus.Tests
                 app.Click("resetModemToolStripMenuItem");
                 Harness.Wait(() => Regex.Matches(Harness.Log(), "print_release").Count > fetches, 30, "a version fetch over telnet");
                 app.WaitFor("tb1Curr", "8.02.004", 30);
+                Harness.Wait(() => app.Enabled("btnUpgrade"), 30, "an idle window");
             }
         }
     }

@@ -185,34 +185,67 @@ namespace UpgraderPlus.Tests
     /// </summary>
     public sealed class App : IDisposable
     {
-        private static readonly Control Loop = StartLoop();
-        private readonly ManualResetEvent opened = new ManualResetEvent(false);
+        /// <summary>
+        /// Work for the loop's thread. A call posted from another thread with BeginInvoke can get
+        /// lost in Mono's X11 loop, so a timer of the loop takes the work from this queue.
+        /// </summary>
+        private static readonly System.Collections.Concurrent.ConcurrentQueue<Action> Work =
+            new System.Collections.Concurrent.ConcurrentQueue<Action>();
+        private static readonly bool Started = StartLoop();
         private volatile bool closed;
         public FormUpgrader Form;
 
-        private static Control StartLoop()
+        private static bool StartLoop()
         {
             // Under Mono some of the window's 100 ms refreshes stay blocked once the window has
             // been busy; room in the thread pool keeps the program's timers on time.
             ThreadPool.SetMinThreads(200, 200);
-            Control loop = null;
-            var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
             {
-                loop = new Control();
-                loop.CreateControl();
-                IntPtr handle = loop.Handle;
-                // A wake-up from another thread can get lost in Mono's X11 loop; a ticking timer
-                // makes the loop look at its queue again.
-                new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
-                ready.Set();
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (sender, e) =>
+                {
+                    while (Work.TryDequeue(out Action action))
+                    {
+                        action();
+                    }
+                };
+                timer.Start();
                 Application.Run();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
-            ready.WaitOne();
-            return loop;
+            return true;
+        }
+
+        /// <summary> Runs <paramref name="action"/> on the loop's thread and waits for it, 30 s at most. </summary>
+        public static object Run(Func<object> action)
+        {
+            object result = null;
+            Exception failure = null;
+            var done = new ManualResetEvent(false);
+            Work.Enqueue(() =>
+            {
+                try
+                {
+                    result = action();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                done.Set();
+            });
+            if (!done.WaitOne(30000))
+            {
+                throw new TimeoutException("The window did not answer");
+            }
+            if (failure != null)
+            {
+                throw failure;
+            }
+            return result;
         }
 
         private static string lastStart;
@@ -225,24 +258,14 @@ namespace UpgraderPlus.Tests
             {
                 Thread.Sleep(50);
             }
-            lastStart = DateTime.Now.ToString("hh-mm-ss");
-            Exception failure = null;
-            Loop.BeginInvoke((MethodInvoker)(() =>
+            Run(() =>
             {
-                try
-                {
-                    Form = new FormUpgrader();
-                    Form.FormClosed += (sender, e) => closed = true;
-                    Form.Show();
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-                opened.Set();
-            }));
-            Assert.True(opened.WaitOne(30000), "main window opened");
-            Assert.Null(failure);
+                Form = new FormUpgrader();
+                Form.FormClosed += (sender, e) => closed = true;
+                Form.Show();
+                return null;
+            });
+            lastStart = DateTime.Now.ToString("hh-mm-ss");
         }
 
         /// <summary> true once the main window has closed. </summary>
@@ -253,31 +276,22 @@ namespace UpgraderPlus.Tests
 
         private object Field(string name) => Field(Form, name);
 
-        public T Read<T>(Func<T> read) => (T)Run(Form, read);
-
-        /// <summary> Invoke with a time limit, so that a lost call fails the test instead of hanging it. </summary>
-        public static object Run(Control control, Delegate action)
-        {
-            IAsyncResult call = control.BeginInvoke(action);
-            if (!call.AsyncWaitHandle.WaitOne(30000))
-            {
-                throw new TimeoutException("The window did not answer");
-            }
-            return control.EndInvoke(call);
-        }
+        public T Read<T>(Func<T> read) => (T)Run(() => read());
 
         public string Text(string control) => Read(() => ((Control)Field(control)).Text);
 
         public bool Enabled(string control) => Read(() => ((Control)Field(control)).Enabled);
 
         /// <summary> Clicks a button or menu item of the main window, as a user does. </summary>
-        public void Click(string name) => Click(Form, name);
+        public void Click(string name) => Work.Enqueue(() => PerformClick(Form, name));
 
-        public static void Click(Form form, string name) => form.BeginInvoke((MethodInvoker)(() =>
+        public static void Click(Form form, string name) => form.BeginInvoke((MethodInvoker)(() => PerformClick(form, name)));
+
+        private static void PerformClick(Form form, string name)
         {
             object item = Field(form, name);
             if (item is ToolStripMenuItem menu) menu.PerformClick(); else ((Button)item).PerformClick();
-        }));
+        }
 
         /// <summary> Waits until the control shows the text. </summary>
         public void WaitFor(string control, string text, int seconds) =>
@@ -348,14 +362,14 @@ namespace UpgraderPlus.Tests
         {
             if (Form != null && !Ended)
             {
-                // A test that failed mid-upgrade must not leave the refusal to close behind.
-                Form.BeginInvoke((MethodInvoker)(() =>
+                // A test that failed mid-upgrade must not leave the refusal to close behind. Each
+                // test runs in a process of its own, so the close is not waited for.
+                Work.Enqueue(() =>
                 {
                     ((System.Timers.Timer)Field("tmrFetchUI")).Stop();
                     typeof(FormUpgrader).GetField("isUpgrading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
                     Form.Close();
-                }));
-                Harness.Wait(() => Ended, 30, "the window to close");
+                });
             }
         }
     }

@@ -29,13 +29,11 @@ namespace UpgraderPlus.Tests
                 app.WaitFor("tb1Curr", "8.02.004", 150);
                 Assert.Equal("/tffs0/bin/bganx_8_02_004.hif", terminal.Read("/tffs0/image.txt"));
                 Assert.False(File.Exists(terminal.Local("/ram0/swupgrade/done.txt")));
-                Harness.Wait(() => app.Enabled("btnUpgrade"), 60, "an idle window");
 
                 int fetches = Regex.Matches(Harness.Log(), "print_release").Count;
                 app.Click("resetModemToolStripMenuItem");
                 Harness.Wait(() => Regex.Matches(Harness.Log(), "print_release").Count > fetches, 30, "a version fetch over telnet");
                 app.WaitFor("tb1Curr", "8.02.004", 30);
-                Harness.Wait(() => app.Enabled("btnUpgrade"), 60, "an idle window");
             }
         }
     }

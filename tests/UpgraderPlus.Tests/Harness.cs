@@ -197,9 +197,6 @@ namespace UpgraderPlus.Tests
 
         private static bool StartLoop()
         {
-            // Under Mono some of the window's 100 ms refreshes stay blocked once the window has
-            // been busy; room in the thread pool keeps the program's timers on time.
-            ThreadPool.SetMinThreads(200, 200);
             var thread = new Thread(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 50 };

@@ -338,8 +338,9 @@ namespace UpgraderPlus
         private void UpdateProgressBar(ProgressBarState currProgress)
         {
             // ProgressBar.Value throws ArgumentOutOfRangeException outside Minimum..Maximum
-            // (0..100 by default), so the state must keep its value in that range.
-            this.progressBarUpg.Invoke((MethodInvoker)delegate {
+            // (0..100 by default), so the state must keep its value in that range. The form is the
+            // Invoke target: the bar starts hidden, and under Mono an Invoke on it could wait forever.
+            this.Invoke((MethodInvoker)delegate {
                 this.progressBarUpg.Value = currProgress.value;
                 this.progressBarUpg.Visible = currProgress.isVisible;
             });

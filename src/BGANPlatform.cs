@@ -412,7 +412,7 @@ namespace UpgraderPlus
             string configTitle = BGANPlatform.TERMINAL_TITLE;           // Name of the terminal upgrader
             string platformName = BGANPlatform.TERMINAL_PLATFORM_NAME;  // Name of the terminal upgrader
             string defaultIP = Environment.GetEnvironmentVariable("UPGRADER_TERMINAL_IP") ?? BGANPlatform.TERMINAL_DEFAULT_IP; // Default IP address of the terminal
-            string imagePath = this.strHomeDirectory + "\\" + BGANPlatform.TERMINAL_LOGO_NAME;  // Path to the logo
+            string imagePath = this.strHomeDirectory.TrimEnd('\\') + Path.DirectorySeparatorChar + BGANPlatform.TERMINAL_LOGO_NAME;  // Path to the logo
 
             // Add 2 components into the  list
             List<string> upgradableComponents = new List<string>();

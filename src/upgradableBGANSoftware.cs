@@ -308,6 +308,7 @@ namespace UpgraderPlus
                             BGAN.iMXUpgradeState = EnumiMXUpgradeState.IMX_UPG_STATE_PREP_DIRCREATED;
                             BGAN.LogMessage(EnumLogLevel.DETAIL, "Not in BOOTROM mode, skipping directory creation.");
                             currStateUI.SetStatus("Continuing Software Upgrade...");
+                            goto case EnumiMXUpgradeState.IMX_UPG_STATE_PREP_DIRCREATED;
                         }
                     }
                     break;

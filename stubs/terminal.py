@@ -238,12 +238,13 @@ class TelnetHandler(LineHandler):
         self.cwd = '/'
         terminal.sessions.add(self.request)
         try:
-            self.send('Username:')
-            user = self.line()
-            self.send('Password:')
-            self.line()
-            if user != 'bganuser':
-                return self.send('\r\nLogin incorrect\r\n')
+            if not (terminal.release or '').startswith('8'):
+                self.send('Username:')
+                user = self.line()
+                self.send('Password:')
+                self.line()
+                if user != 'bganuser':
+                    return self.send('\r\nLogin incorrect\r\n')
             self.send('\r\n-> ')
             while True:
                 command = self.line()
@@ -307,7 +308,9 @@ class Server(socketserver.ThreadingTCPServer):
 
 
 if __name__ == '__main__':
-    parser = argparse.ArgumentParser(description='Stand-in BGAN terminal on 127.0.0.1.')
+    parser = argparse.ArgumentParser(description='Stand-in BGAN terminal on 127.0.0.1. Its telnet asks '
+                                     'for a login on a 2.x release or in BOOTROM; on an 8.x release '
+                                     'it opens at the -> prompt, as the upgrader expects.')
     parser.add_argument('--flash', required=True, help='folder that stands for the flash')
     parser.add_argument('--release', help='release to lay out when the flash has no image.txt yet')
     parser.add_argument('--battery', type=int, default=0, help='1: a battery is present')

@@ -2,6 +2,7 @@
  * Software upgrade of a terminal running an 8.x (iMX) release (issue "Software upgrade of a
  * terminal running an 8.x release"), against the stand-in.
  */
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -24,9 +25,12 @@ namespace UpgraderPlus.Tests
                 app.Click("btnUpgrade");
                 App.Answer("Upgrade Selection", "OK", fill: form => App.Check(form, "Software"));
                 App.Answer("Do you want to proceed upgrading the following items?", "Yes");
-                // The terminal restarts once it has installed the release, ending the telnet session.
-                App.Answer("Telnet Connection timeout", "OK", 60);
                 app.WaitFor("tb1Curr", "8.02.004", 150);
+                // The preparation closed its telnet session before the upload, so the terminal's restart ends none.
+                Assert.Throws<TimeoutException>(() => App.Answer("Telnet Connection timeout", "OK", 1));
+                string log = Harness.Log();
+                int upload = log.IndexOf("Proceeding with hif upload");
+                Assert.True(log.IndexOf("chkdsk") >= 0 && log.IndexOf("chkdsk") < log.IndexOf("cd \"/ram0/\"") && log.IndexOf("cd \"/ram0/\"") < upload);
                 Assert.Equal("/tffs0/bin/bganx_8_02_004.hif", terminal.Read("/tffs0/image.txt"));
                 Assert.False(File.Exists(terminal.Local("/ram0/swupgrade/done.txt")));
 

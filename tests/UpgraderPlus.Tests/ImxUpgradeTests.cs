@@ -29,8 +29,8 @@ namespace UpgraderPlus.Tests
                 // The preparation closed its telnet session before the upload, so the terminal's restart ends none.
                 Assert.Throws<TimeoutException>(() => App.Answer("Telnet Connection timeout", "OK", 1));
                 string log = Harness.Log();
-                int upload = log.IndexOf("Proceeding with hif upload");
-                Assert.True(log.IndexOf("chkdsk") >= 0 && log.IndexOf("chkdsk") < log.IndexOf("cd \"/ram0/\"") && log.IndexOf("cd \"/ram0/\"") < upload);
+                int chkdsk = log.IndexOf("chkdsk"), cd = log.IndexOf("cd \"/ram0/\""), upload = log.IndexOf("Proceeding with hif upload");
+                Assert.True(0 <= chkdsk && chkdsk < cd && cd < upload);
                 Assert.Equal("/tffs0/bin/bganx_8_02_004.hif", terminal.Read("/tffs0/image.txt"));
                 Assert.False(File.Exists(terminal.Local("/ram0/swupgrade/done.txt")));
 

@@ -86,7 +86,7 @@ namespace UpgraderPlus
         public const string FACTORY_MODE_FILE_NAME = "factory.txt";
 
         /// <summary> PIC Upgrade Binary file pattern. </summary>
-        public const string PIC_FILE_NAME = "pic*.s19";
+        public const string PIC_FILE_NAME = "pic_*.s19";
 
         /// <summary>
         /// Backup Image file.
@@ -1277,8 +1277,6 @@ namespace UpgraderPlus
                 this.blnRetryPicUpgrade = true;     // Initialize retry flag to normal at the start of all attempts
                 this.blnPicUpgradePending = true;
 
-                this.blnBinUpgradePending = false;
-
                 selectedComponentsMsg = selectedComponentsMsg + "- PIC" + Environment.NewLine
                     + Environment.NewLine + BGANPlatform.PIC_UPGRADE_WARNING;
                 selectedComponentsMsg = selectedComponentsMsg +
@@ -1622,6 +1620,7 @@ namespace UpgraderPlus
                     MessageBoxIcon.Warning);
 
                 this.currStateUI.SetStatus("");
+                this.currStateUI.UpgradingNone();
                 return;
             }
             else if (dumpArg.Contains("451"))
@@ -2081,7 +2080,7 @@ namespace UpgraderPlus
 
                 if (this.blnIsPostUpgradeVerFetch)
                 {
-                    if (!this.strTermSubnet.Equals("128") && !this.strTermIP.Equals("100"))
+                    if (!this.strTermSubnet.Equals("128") || !this.strTermIP.Equals("100"))
                     {
                         versionErrMsg = versionErrMsg + Environment.NewLine +
                             Environment.NewLine + "Note: Terminal IP address is configured as non-default : 192.168." + this.strTermSubnet +
@@ -2375,11 +2374,12 @@ namespace UpgraderPlus
             if (this.blnPicBinaryAvailable)
             {
                 this.LogMessage(EnumLogLevel.INFO, "PIC binary available !");
+                this.configuration.dictionaryUpgradableComponents[BGANPlatform.PIC] = true;
             }
             else
             {
                 this.LogMessage(EnumLogLevel.INFO, "PIC binary unavailable !");
-                this.configuration.dictionaryUpgradableComponents[BGANPlatform.PIC] = true;
+                this.configuration.dictionaryUpgradableComponents[BGANPlatform.PIC] = false;
             }
         }
 
@@ -2542,7 +2542,7 @@ namespace UpgraderPlus
                 this.LogMessage(EnumLogLevel.INFO, "New Version Command");
             }
 
-            return version;
+            return strVersion;
         }
 
         public void SetVersion()

@@ -56,6 +56,8 @@ namespace UpgraderPlus
         /// Invoke.
         /// </summary>
         private System.Timers.Timer tmrFetchUI;
+        /// <summary> Held by the poll that runs, so that polls do not overlap. </summary>
+        private readonly object fetchLock = new object();
         #endregion
 
         /// <summary>
@@ -103,7 +105,7 @@ namespace UpgraderPlus
             this.tmrFetchUI.AutoReset = true;
             this.tmrFetchUI.Interval = 100;
             // AutoReset with a 100 ms interval means a new poll can start while a slow one is
-            // still blocked in Invoke.
+            // still blocked in Invoke; FetchUIState skips it.
             this.tmrFetchUI.Elapsed += FetchUIState;
 
 
@@ -272,8 +274,19 @@ namespace UpgraderPlus
         /// </summary>
         private void FetchUIState(System.Object source, EventArgs e)
         {
-            StateUI state = terminal.GetUIState();
-            RefreshUI(state);
+            if (!System.Threading.Monitor.TryEnter(this.fetchLock))
+            {
+                return;
+            }
+            try
+            {
+                StateUI state = terminal.GetUIState();
+                RefreshUI(state);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this.fetchLock);
+            }
         }
 
         private void UpdateTextboxes(List<GroupBoxVersionState> allBoxes)
@@ -348,7 +361,9 @@ namespace UpgraderPlus
 
         private void UpdateTitle(String title)
         {
-            this.Text = title;
+            this.Invoke((MethodInvoker)delegate {
+                this.Text = title;
+            });
         }
 
         private void SetBoxContent(BoxNumber box, BoxsContent whichOne, string newString)
@@ -425,14 +440,18 @@ namespace UpgraderPlus
 
         private void LED1Disconnected()
         {
-            this.connectionLED.BackColor = System.Drawing.Color.Red;
-            this.panelLED.BackColor = System.Drawing.Color.Red;
+            this.Invoke((MethodInvoker)delegate {
+                this.connectionLED.BackColor = System.Drawing.Color.Red;
+                this.panelLED.BackColor = System.Drawing.Color.Red;
+            });
         }
 
         private void LED1Connected()
         {
-            this.connectionLED.BackColor = System.Drawing.Color.LawnGreen;
-            this.panelLED.BackColor = System.Drawing.Color.LawnGreen;
+            this.Invoke((MethodInvoker)delegate {
+                this.connectionLED.BackColor = System.Drawing.Color.LawnGreen;
+                this.panelLED.BackColor = System.Drawing.Color.LawnGreen;
+            });
         }
 
         private void SetStatus(string msg)
@@ -466,6 +485,7 @@ namespace UpgraderPlus
 
                 terminal.HandleUpgradeButtonClicked(selectedFiles);
             }
+            fileList.Dispose();
 
         }
 
@@ -483,6 +503,7 @@ namespace UpgraderPlus
 
                 terminal.HandleRestoreButtonClicked(valuesReceived);
             }
+            dialog.Dispose();
             
         }
 

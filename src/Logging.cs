@@ -43,7 +43,7 @@ namespace UpgraderPlus
         // function: LogMessage
         public static void LogMessage(EnumLogLevel enmLevel, String msg)
         {
-            if (logEventCount++ > 10000)
+            if (enmLevel <= maxLevel && logEventCount++ > 10000)
                 return;
 
 
@@ -65,7 +65,7 @@ namespace UpgraderPlus
             //GET DAY / MONTH / YEAR, AND CREATE LOG FILE NAME
             System.DateTime date = System.DateTime.Now;
 
-            String logFileName = date.ToString("yyyy-MM-dd_hh-mm-ss") + @"_Upgrader.txt";
+            String logFileName = date.ToString("yyyy-MM-dd_HH-mm-ss") + @"_Upgrader.txt";
 
             return (logFileName);
         }
@@ -113,7 +113,7 @@ namespace UpgraderPlus
             }
             catch (Exception ex)
             {
-                var res = System.Windows.Forms.MessageBox.Show(@"Error writing to log file \r\n Error Message:" + ex.ToString());
+                var res = System.Windows.Forms.MessageBox.Show("Error writing to log file \r\n Error Message:" + ex.ToString());
             }
         }
 

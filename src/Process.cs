@@ -79,10 +79,13 @@ namespace UpgraderPlus
                 }
                 catch (Exception e)
                 {
+                    // Disconnect clears the flag before it closes the socket: no error then.
+                    bool wasWaiting = isWaitingForResponse;
                     isWaitingForResponse = false;
                     if (IsConnected())
                         this.sock.Close();
-                    HandleError(e.ToString());
+                    if (wasWaiting)
+                        HandleError(e.ToString());
                 }
             }
         }
@@ -97,6 +100,7 @@ namespace UpgraderPlus
             catch (Exception e)
             {
                 Logging.LogMessage(EnumLogLevel.ERROR_REPORT, "Telnet error sending : " + e.ToString());
+                HandleError(e.ToString());
             }
         }
 
@@ -110,6 +114,7 @@ namespace UpgraderPlus
             catch (Exception e)
             {
                 Logging.LogMessage(EnumLogLevel.ERROR_REPORT, "Telnet error sending : " + e.ToString());
+                HandleError(e.ToString());
             }
         }
 
@@ -119,6 +124,8 @@ namespace UpgraderPlus
             {
                 if (this.sock == null || !this.IsConnected())
                 {
+                    if (this.sock != null)
+                        this.sock.Close();
                     this.sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     TelnetSender.tmrTelnetConnect.Stop();
                     this.sock.BeginConnect(new System.Net.IPEndPoint(
@@ -254,7 +261,9 @@ namespace UpgraderPlus
             }
             catch (Exception e)
             {
-                HandleConnectionError(e.ToString());
+                // The timer has stopped once the timeout has been reported and the socket closed.
+                if (tmrConneTest.Enabled)
+                    HandleConnectionError(e.ToString());
             }
         }
 
@@ -347,10 +356,13 @@ namespace UpgraderPlus
 
                         // Stop here because once we start reading, there is no more timeout
                         tmrFTPReq.Stop();
-                        reader = new System.IO.StreamReader(response.GetResponseStream());
-                        args.status = reader.ReadToEnd();
-                        reader.Close();
-                        response.Close();
+                        using (response)
+                        using (reader = new System.IO.StreamReader(response.GetResponseStream()))
+                        {
+                            args.status = reader.ReadToEnd();
+                            reader.Close();
+                            response.Close();
+                        }
                         retryFTP = false;
                         break;
 
@@ -365,18 +377,23 @@ namespace UpgraderPlus
                         
                         // Stop here because once we start reading, there is no more timeout
                         tmrFTPReq.Stop();
-                        reader = new System.IO.StreamReader(response.GetResponseStream());
-                        foreach (string line in reader.ReadToEnd().Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries))
+                        using (response)
+                        using (reader = new System.IO.StreamReader(response.GetResponseStream()))
                         {
-                            args.listString.Add(line);
+                            foreach (string line in reader.ReadToEnd().Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries))
+                            {
+                                args.listString.Add(line);
+                            }
+                            reader.Close();
+                            response.Close();
                         }
-                        reader.Close();
-                        response.Close();
                         retryFTP = false;
                         break;
 
                     case FTPOperations.DELETE:
-                        for (int i = 0; i < args.listString.Count; i++)
+                        // The status lines added below are not files to delete.
+                        int intFileCount = args.listString.Count;
+                        for (int i = 0; i < intFileCount; i++)
                         {
 
                             string strItem = args.listString[i];
@@ -406,26 +423,27 @@ namespace UpgraderPlus
                         request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
                         request.Credentials = new System.Net.NetworkCredential(username, password);
                         request.KeepAlive = false; // Fixes the 421 error
-                        System.IO.FileStream fileReader = System.IO.File.OpenRead(destPath);
-                        System.IO.Stream requestStream = request.GetRequestStream();
-
-                        tmrFTPReq.Stop();
-
-                        byte[] buffer = new byte[5 * 1024];
-                        int bytesRead = 0;
-                        int readCount;
-                        while ((readCount = fileReader.Read(buffer, 0, buffer.Length)) > 0)
+                        using (System.IO.FileStream fileReader = System.IO.File.OpenRead(destPath))
+                        using (System.IO.Stream requestStream = request.GetRequestStream())
                         {
-                            requestStream.Write(buffer, 0, readCount);
+                            tmrFTPReq.Stop();
 
-                            bytesRead = bytesRead + readCount;
-                            long n = (long)bytesRead * 100 / fileReader.Length;
-                            terminal.ReportProgress((int)n);
+                            byte[] buffer = new byte[5 * 1024];
+                            int bytesRead = 0;
+                            int readCount;
+                            while ((readCount = fileReader.Read(buffer, 0, buffer.Length)) > 0)
+                            {
+                                requestStream.Write(buffer, 0, readCount);
 
+                                bytesRead = bytesRead + readCount;
+                                long n = (long)bytesRead * 100 / fileReader.Length;
+                                terminal.ReportProgress((int)n);
+
+                            }
+
+                            fileReader.Dispose();
+                            requestStream.Dispose();
                         }
-
-                        fileReader.Dispose();
-                        requestStream.Dispose();
                         response = (System.Net.FtpWebResponse)request.GetResponse();
                         response.Close();
                         retryFTP = false;
@@ -436,6 +454,7 @@ namespace UpgraderPlus
             }
             catch (Exception exception)
             {
+                tmrFTPReq.Stop();
                 // The message alone: the reply codes are looked for in it, and a stack trace can
                 // hold the same digits.
                 args.errMsg = exception.Message;
@@ -457,10 +476,10 @@ namespace UpgraderPlus
 
         public void BeginExecute(CommunicationObject args)
         {
+            retryFTP = true;
             receiveThread = new System.Threading.Thread(() => { Execution(args); });
             receiveThread.IsBackground = true;
             receiveThread.Start();
-            retryFTP = true;
         }
 
         // Abort and report timeout
@@ -493,7 +512,7 @@ namespace UpgraderPlus
                 request.Credentials = new System.Net.NetworkCredential(username, password);
                 request.KeepAlive = false; // Fixes the 421 error
                 request.Method = System.Net.WebRequestMethods.Ftp.PrintWorkingDirectory;
-                request.GetResponse();
+                request.GetResponse().Close();
                 return true;
             }
             catch (System.Exception exception)

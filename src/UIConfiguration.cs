@@ -31,6 +31,7 @@ namespace UpgraderPlus
             this.defaultIP = defaultIP;
             this.pathLogo = pathToLogo;
             this.dictionaryUpgradableComponents = new Dictionary<string, bool>();
+            this.listStrComponents = listComponentNames;
             this.numComponents = listComponentNames.Count;
             for (int i = 0; i < numComponents; i++) 
             {

@@ -35,7 +35,7 @@ namespace UpgraderPlus
 
             tmrPicUpgrCnt = new System.Timers.Timer();
             tmrPicUpgrCnt.Interval = 20000d;
-            tmrPicUpgrCnt.AutoReset = false;
+            tmrPicUpgrCnt.AutoReset = true;
             tmrPicUpgrCnt.Elapsed += HandlePicUpgradeCountTimer;
 
             tmrFiveSecDelayedReset = new System.Timers.Timer();
@@ -516,6 +516,15 @@ namespace UpgraderPlus
                     {
                         tmrPicUpgResetDelay.Start();
                     }
+                    else
+                    {
+                        tmrPicUpgrCnt.Stop();
+                        intPicUpgrCounter = 0;
+                        BGAN.currUpgradeState = EnumUpgradeState.UPG_STATE_IDLE;
+                        BGAN.UI_UpdateUIUpgProgressState(EnumUpgradeProgressState.UPG_PROGRESS_IDLE);
+                        currStateUI.SetStatus("");
+                        return;
+                    }
 
                     BGAN.currUpgradeState = EnumUpgradeState.UPG_STATE_PIC_DONE;
                     BGAN.LogMessage(EnumLogLevel.INFO, "currUpgradeState = " + Utility.Util_UpgStateString(BGAN.currUpgradeState));
@@ -540,7 +549,9 @@ namespace UpgraderPlus
             if (intPicUpgrCounter > 10)
             {
                 tmrPicUpgrCnt.Stop();
+                intPicUpgrCounter = 0;
                 BGAN.SetMouseCursor(CursorType.CT_NORMAL);
+                BGAN.UI_UpdateUIUpgProgressState(EnumUpgradeProgressState.UPG_PROGRESS_IDLE);
 
                 MessageBox.Show("PIC Upgrade failed. Click 'OK' and try again. If it fails again, contact technical support.", BGAN.GetPlatformName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 telnet.Disconnect();

@@ -25,20 +25,21 @@ namespace UpgraderPlus
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            GraphicsPath shapepath = new GraphicsPath();
+            using (GraphicsPath shapepath = new GraphicsPath())
+            using (Pen pen1 = new Pen(Brushes.Black))
+            {
+                Rectangle circle = this.ClientRectangle;
 
-            Rectangle circle = this.ClientRectangle;
-
-            circle.Inflate(-10, -10);
+                circle.Inflate(-10, -10);
 
 
-            Pen pen1 = new Pen(Brushes.Black);
-            pen1.Width = 2.5F;
-            e.Graphics.DrawEllipse(pen1, circle);
+                pen1.Width = 2.5F;
+                e.Graphics.DrawEllipse(pen1, circle);
 
-            circle.Inflate(1, 1);
-            shapepath.AddEllipse(circle);
-            this.Region = new Region(shapepath);
+                circle.Inflate(1, 1);
+                shapepath.AddEllipse(circle);
+                this.Region = new Region(shapepath);
+            }
 
 
             base.OnPaint(e);
@@ -238,6 +239,8 @@ namespace UpgraderPlus
             // Handled once this connection is closed, so that a request the handler sends next is
             // not closed with it.
             CommunicationObject arrived = null;
+            // The connection was lost while an answer was awaited: reported as the answer's timeout.
+            bool lost = false;
 
             while (isWaitingForResponse)
             {
@@ -275,6 +278,8 @@ namespace UpgraderPlus
                 }
                 catch
                 {
+                    // Disconnect clears the flag before it closes the socket.
+                    lost = isWaitingForResponse && tmrResponse.Enabled;
                     isWaitingForResponse = false;
 
                     if (IsConnected())
@@ -293,6 +298,10 @@ namespace UpgraderPlus
             if (arrived != null)
             {
                 terminal.HandleDataArrival(arrived, CommunicationType.ZING);
+            }
+            else if (lost)
+            {
+                terminal.HandleResponseTimeout(CommunicationType.ZING);
             }
         }
 

@@ -423,7 +423,7 @@ namespace UpgraderPlus
 
                 foreach (string item in filePaths)
                 {
-                    if (item.Contains(selectedVersion))
+                    if (item.EndsWith(BGAN.binFilePrefix + selectedVersion + ".bin"))
                     {
                         selectedFilePath = item;
                         break;
@@ -559,6 +559,8 @@ namespace UpgraderPlus
                 else
                 {
                     BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Restore Error ] : new  file upload fail");
+                    ImageFileUploadFailed(strNewBinaryImageFile);
+                    return;
                 }
                 //Retry-Once - End...
             }//End-else
@@ -741,7 +743,11 @@ namespace UpgraderPlus
                     {
                         BGAN.iMXUpgradeState = EnumiMXUpgradeState.IMX_UPG_STATE_CHKDSK;
                         telnet.Connect();
-                        Thread.Sleep(3000);
+                        // The disk check's session ends in IMX_UPG_STATE_DISK_READY.
+                        for (int waited = 0; waited < TelnetSender.TELNET_TIMER_INTERVAL && BGAN.iMXUpgradeState != EnumiMXUpgradeState.IMX_UPG_STATE_DISK_READY; waited += 500)
+                        {
+                            Thread.Sleep(500);
+                        }
                         BGAN.upgPrepState = EnumUpgradePrepState.UPG_PREP_FS_READY;
                         Upgrade();
                     }
@@ -1062,6 +1068,8 @@ namespace UpgraderPlus
                     else
                     {
                         BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + BGAN.strImageDirectory + "' file upload fail");
+                        ImageFileUploadFailed(BGAN.strImageDirectory);
+                        return;
                     }
                     //Retry-Once - End...
                 }//End-else
@@ -1110,6 +1118,8 @@ namespace UpgraderPlus
                     else
                     {
                         BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + strNewBinaryImageFile + "' file upload fail");
+                        ImageFileUploadFailed(strNewBinaryImageFile);
+                        return;
                     }
                     //Retry-Once - End...
                 }//End-else
@@ -1151,6 +1161,18 @@ namespace UpgraderPlus
             tmrFiveSecDelay.Stop();
             BGAN.ResetTerminal();
         }//End - HandleFiveSecDelayTimer
+
+        // The image or done file did not reach the terminal: it keeps its release, so it is not reset.
+        private void ImageFileUploadFailed(string strLocalFile)
+        {
+            File.Delete(strLocalFile);
+            BGAN.blnIsRestoreInProgress = false;
+            BGAN.DisableProgressBar();
+            BGAN.UI_UpdateUIUpgProgressState(EnumUpgradeProgressState.UPG_PROGRESS_IDLE);
+            currStateUI.SetStatus("");
+            MessageBox.Show(BGANPlatform.CHECK_CONNECTION_MSG, BGAN.GetPlatformName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            BGAN.DisableFTPbuttons();
+        }
 
         private void HandleFTPReconnectDelayTimer(Object source, ElapsedEventArgs e)
         {

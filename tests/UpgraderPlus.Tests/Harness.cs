@@ -166,6 +166,9 @@ namespace UpgraderPlus.Tests
 
         public string Read(string path) => File.ReadAllText(Local(path));
 
+        /// <summary> Stops the stand-in's process: a terminal that no longer answers. </summary>
+        public void Freeze() => Process.Start("kill", "-STOP " + process.Id).WaitForExit();
+
         public void Dispose()
         {
             try
@@ -251,7 +254,7 @@ namespace UpgraderPlus.Tests
         {
             Environment.SetEnvironmentVariable("UPGRADER_TERMINAL_IP", "127.0.0.1");
             // The log file is named by the second it was opened in; one program a second.
-            while (DateTime.Now.ToString("hh-mm-ss") == lastStart)
+            while (DateTime.Now.ToString("HH-mm-ss") == lastStart)
             {
                 Thread.Sleep(50);
             }
@@ -262,7 +265,7 @@ namespace UpgraderPlus.Tests
                 Form.Show();
                 return null;
             });
-            lastStart = DateTime.Now.ToString("hh-mm-ss");
+            lastStart = DateTime.Now.ToString("HH-mm-ss");
         }
 
         /// <summary> true once the main window has closed. </summary>

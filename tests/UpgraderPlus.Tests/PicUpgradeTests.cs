@@ -1,6 +1,8 @@
 /*
  * PIC firmware upgrade over FTP and telnet (issue "PIC firmware upgrade"), against the stand-in.
  */
+using System;
+using System.Drawing;
 using System.IO;
 using Xunit;
 
@@ -34,6 +36,41 @@ namespace UpgraderPlus.Tests
                 Assert.Equal("/tffs0/bin/bganx_2_06_100.bin", terminal.Read("/tffs0/image.txt"));
                 Assert.Equal(File.ReadAllText(Path.Combine(Harness.Home, "pic_1_2_3_5.s19")), terminal.Read("/tffs0/pic.s19"));
                 Assert.False(File.Exists(terminal.Local("/tffs0/uimage.txt")));
+            }
+        }
+
+        [Fact]
+        public void Upgrade_OfSoftwareAndPic_InstallsBoth()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (var terminal = new Terminal())
+            using (var app = new App())
+            {
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+                app.Click("btnUpgrade");
+                App.Answer("Upgrade Selection", "OK", fill: form => { App.Check(form, "Software"); App.Check(form, "PIC"); });
+                App.Answer("Do you want to proceed upgrading the following items?", "Yes");
+                App.Answer("Power-up the terminal manually", "OK", 180);
+                app.WaitFor("tb2Curr", "1.2.3.5", 60);
+                Assert.Equal("2.06.101", app.Text("tb1Curr"));
+                Assert.Equal("/tffs0/bin/bganx_2_06_101.bin", terminal.Read("/tffs0/image.txt"));
+            }
+        }
+
+        [Fact]
+        public void PicUpgrade_TerminalStopsAnswering_ReportsTheFailure()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (var terminal = new Terminal())
+            using (var app = new App())
+            {
+                StartPicUpgrade(app);
+                Harness.Wait(() => Harness.Log().Contains("picUpgradeState = PIC_UPG_STATE_PREP_LOGGEDIN"), 30, "the telnet login");
+                terminal.Freeze();
+                App.Answer("PIC Upgrade failed. Click 'OK' and try again.", "OK", 260);
+                // The program closed the session itself: that is no telnet error.
+                Assert.Throws<TimeoutException>(() => App.Answer("Telnet Connection timeout", "OK", 5));
+                Assert.NotEqual(Color.LawnGreen, app.Read(() => app.Form.Controls.Find("tb2Curr", true)[0].BackColor));
             }
         }
 

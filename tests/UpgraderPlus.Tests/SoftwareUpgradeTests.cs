@@ -2,8 +2,10 @@
  * Software upgrade and restore over FTP, in normal, BOOTROM and factory mode (issue "Software
  * upgrade and restore"), against the stand-in.
  */
+using System;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace UpgraderPlus.Tests
@@ -90,6 +92,9 @@ namespace UpgraderPlus.Tests
                 app.WaitFor("tb2Curr", "1.2.3.4", 30);
                 StartUpgrade(app);
                 App.Answer("Incorrect Username or Password!", "OK");
+                // The refused request is not reported once more as a timeout.
+                Assert.Throws<TimeoutException>(() => App.Answer("Operation failed.", "No", 10));
+                Assert.NotEqual(Color.LawnGreen, app.Read(() => app.Form.Controls.Find("tb1Curr", true)[0].BackColor));
                 Assert.Equal("/tffs0/bin/bganx_2_06_100.bin", terminal.Read("/tffs0/image.txt"));
             }
         }
@@ -109,6 +114,49 @@ namespace UpgraderPlus.Tests
                 app.WaitFor("tb1Curr", "2.06.100", 90);
                 Assert.Equal("/tffs0/bin/bganx_2_06_100.bin", terminal.Read("/tffs0/image.txt"));
                 Assert.Equal("backed-up release", terminal.Read("/tffs0/bin/bganx_2_06_100.bin"));
+            }
+        }
+
+        /// <summary> The terminal's flash cannot take a new image.txt, as on a terminal whose flash refuses writes. </summary>
+        private static void BlockImageFile(Terminal terminal)
+        {
+            File.Delete(terminal.Local("/tffs0/image.txt"));
+            Directory.CreateDirectory(terminal.Local("/tffs0/image.txt"));
+        }
+
+        [Fact]
+        public void Upgrade_WhenTheImageFileCannotBeWritten_ReportsItAndDoesNotReset()
+        {
+            Harness.Prepare(Samples, new string[0]);
+            using (var terminal = new Terminal())
+            using (var app = new App())
+            {
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+                BlockImageFile(terminal);
+                StartUpgrade(app);
+                App.Answer("Cannot connect to terminal.", "OK", 90);
+                Thread.Sleep(8000);
+                Assert.Equal(1, terminal.Boots);
+                Assert.False(app.Read(() => app.Form.Controls.Find("tb1Curr", true)[0].BackColor) == Color.LawnGreen);
+            }
+        }
+
+        [Fact]
+        public void Restore_WhenTheImageFileCannotBeWritten_ReportsItAndDoesNotReset()
+        {
+            Harness.Prepare(Samples, "bganx_2_06_100.bin");
+            using (var terminal = new Terminal("2.06.101"))
+            using (var app = new App())
+            {
+                app.WaitFor("tb2Curr", "1.2.3.4", 30);
+                BlockImageFile(terminal);
+                app.Click("btnRestore");
+                App.Answer("Restore Selection", "OK", fill: form => App.Check(form, "Software"));
+                App.Answer("2.06.100", "OK");
+                App.Answer("Do you want to proceed Restoring the Release: 2.06.100", "Yes");
+                App.Answer("Cannot connect to terminal.", "OK", 90);
+                Thread.Sleep(8000);
+                Assert.Equal(1, terminal.Boots);
             }
         }
 

@@ -137,7 +137,7 @@ namespace UpgraderPlus.Tests
                 App.Answer("Cannot connect to terminal.", "OK", 90);
                 Thread.Sleep(8000);
                 Assert.Equal(1, terminal.Boots);
-                Assert.False(app.Read(() => app.Form.Controls.Find("tb1Curr", true)[0].BackColor) == Color.LawnGreen);
+                Assert.NotEqual(Color.LawnGreen, app.Read(() => app.Form.Controls.Find("tb1Curr", true)[0].BackColor));
             }
         }
 

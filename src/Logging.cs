@@ -77,7 +77,7 @@ namespace UpgraderPlus
             System.DateTime date = System.DateTime.Now;
             String simpleDate = date.ToString("yyyy-MM-dd");
             String simpleTime = date.ToString("hh-mm-ss");
-            string headerMsg = @platformName + @". Date: " + simpleDate + @" Time: " + simpleTime;
+            string headerMsg = platformName + @". Date: " + simpleDate + @" Time: " + simpleTime;
 
             LogWriteLn(" ");
             LogWriteLn("**************************************************************************");
@@ -113,7 +113,7 @@ namespace UpgraderPlus
             }
             catch (Exception ex)
             {
-                var res = System.Windows.Forms.MessageBox.Show("Error writing to log file \r\n Error Message:" + ex.ToString());
+                System.Windows.Forms.MessageBox.Show("Error writing to log file \r\n Error Message:" + ex.ToString());
             }
         }
 

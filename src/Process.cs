@@ -42,14 +42,12 @@ namespace UpgraderPlus
             hostName = host_name;
 
             var ipAddress = System.Net.IPAddress.Parse(host_name);
-            var ipEnd = new System.Net.IPEndPoint(ipAddress, port);
-            var newsock = new System.Net.Sockets.Socket(ipAddress.AddressFamily, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
 
             this.terminal = term;
             this.sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             TelnetSender.tmrTelnetConnect = new System.Timers.Timer();
             TelnetSender.tmrTelnetConnect.AutoReset = false;
-            TelnetSender.tmrTelnetConnect.Interval = 60000;
+            TelnetSender.tmrTelnetConnect.Interval = TELNET_TIMER_INTERVAL;
             TelnetSender.tmrTelnetConnect.Elapsed += new ElapsedEventHandler(HandleConnectionTimeout);
 
         }
@@ -95,7 +93,7 @@ namespace UpgraderPlus
         {
             try
             {
-                this.sock.Send(data, 0, (Int32)dataLen, SocketFlags.None);
+                this.sock.Send(data, 0, dataLen, SocketFlags.None);
             }
             catch (Exception e)
             {
@@ -405,9 +403,9 @@ namespace UpgraderPlus
                                 request.KeepAlive = false; // Fixes the 421 error
                                 request.Credentials = new System.Net.NetworkCredential(username, password);
 
-                                System.Net.FtpWebResponse rersponse = (System.Net.FtpWebResponse)request.GetResponse();
-                                args.listString.Add("Delete status: " + rersponse.StatusDescription);
-                                rersponse.Close();
+                                System.Net.FtpWebResponse deleteResponse = (System.Net.FtpWebResponse)request.GetResponse();
+                                args.listString.Add("Delete status: " + deleteResponse.StatusDescription);
+                                deleteResponse.Close();
                             }
                         }
                         tmrFTPReq.Stop();
@@ -488,7 +486,6 @@ namespace UpgraderPlus
             tmrFTPReq.Stop();
             request.Abort();
 
-            CommunicationObject arg = new CommunicationObject();
             terminal.HandleConnectionTimeout(CommunicationType.FTP);
         }
         

@@ -257,10 +257,8 @@ namespace UpgraderPlus
                     byte[] recvBuffer = new byte[bytesRec];
                     Array.Copy(temp, 0, recvBuffer, 0, bytesRec);
 
-                    List<byte> buff = new List<byte>(recvBuffer);
-
                     isWaitingForResponse = false;
-                    commObject.data = new List<byte>(buff);
+                    commObject.data = new List<byte>(recvBuffer);
 
                     // The answer can arrive before Send has returned; Send marks the socket
                     // connected again when it returns, so the close waits for it.

@@ -234,7 +234,7 @@ namespace UpgraderPlus
             for (i = 0; i < dataLen; i++)
             {
                 ch = data[i];
-                int charCode = (int)ch;
+                int charCode = ch;
 
                 if (charCode >= 32 && charCode <= 126)
                 {

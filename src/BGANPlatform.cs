@@ -12,7 +12,7 @@ namespace UpgraderPlus
     using System.Net.Sockets;
 
     /// <summary>
-    /// BGAN terminal specific implementation, inherits from IPlatform.
+    /// BGAN terminal specific implementation, inherits from TerminalPlatform.
     /// </summary>
     public class BGANPlatform : TerminalPlatform
     {
@@ -159,8 +159,8 @@ namespace UpgraderPlus
         /// <summary> True if a valid download image file is in the "image.txt" </summary>
         public bool blnHasImageFile;
 
-        /// <summary> Directory that contains the upgrade image </summary>
-        public string strImageDirectory;
+        /// <summary> Local image or done file that is uploaded to the terminal </summary>
+        public string strImageFile;
 
         /// <summary> path to the new software date </summary>
         string strNewSoftwareDate;
@@ -750,8 +750,8 @@ namespace UpgraderPlus
             List<byte> data = dataArrived.data;
             LogMessage(EnumLogLevel.DETAIL, "[Call]: HandleZingDataArrival().");
             long responseId = Utility.Convert4BytesToLong(data, 0);
-            LogMessage(EnumLogLevel.INFO, "ZING Response:\t\t\t" + Utility.ZingInfo((ZINGResponses)(int)responseId));
-            switch ((ZINGResponses)(int)responseId)
+            LogMessage(EnumLogLevel.INFO, "ZING Response:\t\t\t" + Utility.ZingInfo((ZINGResponses)responseId));
+            switch ((ZINGResponses)responseId)
             {
                 case ZINGResponses.VERSION_RESPONSE:
                 {
@@ -811,9 +811,9 @@ namespace UpgraderPlus
 
                             if (this.firstbootromcheck)
                             {
-                                System.Threading.Thread th1 = new System.Threading.Thread(this.HandleBinSelection);
-                                th1.SetApartmentState(System.Threading.ApartmentState.STA);
-                                th1.Start();
+                                System.Threading.Thread binSelectionThread = new System.Threading.Thread(this.HandleBinSelection);
+                                binSelectionThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                                binSelectionThread.Start();
                             }
 
                             if ( this.picUpgradeState == EnumPicUpgradeState.PIC_UPG_STATE_PREP_REBOOT )
@@ -906,7 +906,7 @@ namespace UpgraderPlus
                         byte[] send = new byte[12];
                         send[0] = 0;
                         send[1] = 0;
-                        send[2] = (byte)3;
+                        send[2] = 3;
                         send[3] = 0x26; // "&"
                         send[4] = 0x40; // "@"
                         send[5] = 0x40; // "@"
@@ -1473,9 +1473,7 @@ namespace UpgraderPlus
             }
 
             // Reset software version fields for the fetch
-            string strTemp = "0_0_0_0";
-
-            this.software.SetCurrVersion(strTemp);
+            this.software.SetCurrVersion("0_0_0_0");
             currStateUI.SetBoxContent(BoxNumber.BOX1, BoxsContent.CURRENT_VERSION, BGANPlatform.UNKNOWN);
             this.UI_InitTermPicFields();
 
@@ -1601,17 +1599,17 @@ namespace UpgraderPlus
         /// <param name="args">Information for the communication</param>
         public void HandleFTPConnectionError(CommunicationObject args)
         {
-            string dumpArg = args.errMsg;
+            string errMsg = args.errMsg;
             
             LogMessage(EnumLogLevel.ERROR_REPORT, "[Call]: HandleFTPConnectionError() ");
 
-            if (dumpArg.Contains("550"))
+            if (errMsg.Contains("550"))
             {
                 this.LogMessage(EnumLogLevel.DETAIL, "File not found on terminal, UPG-State: " + Utility.CurrentUpgradeState(this.enmFTPCommand));
 
                 this.HandleFTPFileAbsent(args);
             }
-            else if (dumpArg.Contains("530"))
+            else if (errMsg.Contains("530"))
             {
                 this.SetMouseCursor(CursorType.CT_NORMAL);
                 MessageBox.Show("Incorrect Username or Password! ",
@@ -1623,7 +1621,7 @@ namespace UpgraderPlus
                 this.currStateUI.UpgradingNone();
                 return;
             }
-            else if (dumpArg.Contains("451"))
+            else if (errMsg.Contains("451"))
             {
                 this.currStateUI.SetStatus("Please recheck all terminal connections.");
                 this.blnUpdateFailed = true;
@@ -1640,7 +1638,7 @@ namespace UpgraderPlus
                 MessageBoxIcon.Stop);
                 Utility.ExitApplication();
             }
-            else if (dumpArg.Contains("Unable to connect to the remote server"))
+            else if (errMsg.Contains("Unable to connect to the remote server"))
             {
                 this.SetMouseCursor(CursorType.CT_NORMAL);
                 this.currStateUI.SetStatus("");
@@ -1654,7 +1652,7 @@ namespace UpgraderPlus
             else
             {
                 SetMouseCursor(CursorType.CT_NORMAL);
-                this.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : Unexpected FTP error occurred : " + dumpArg);
+                this.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : Unexpected FTP error occurred : " + errMsg);
 
                 this.currStateUI.SetStatus("");
                 software.SetCurrVersion("0_0_0_0");
@@ -2080,7 +2078,7 @@ namespace UpgraderPlus
 
                 if (this.blnIsPostUpgradeVerFetch)
                 {
-                    if (!this.strTermSubnet.Equals("128") || !this.strTermIP.Equals("100"))
+                    if (!this.strTermSubnet.Equals(this.DEFAULT_OCTET_3) || !this.strTermIP.Equals(this.DEFAULT_OCTET_4))
                     {
                         versionErrMsg = versionErrMsg + Environment.NewLine +
                             Environment.NewLine + "Note: Terminal IP address is configured as non-default : 192.168." + this.strTermSubnet +
@@ -2333,7 +2331,7 @@ namespace UpgraderPlus
             else
             {
                 this.blnPicBinaryAvailable = true;
-                string strLocalResult = this.strPicFile[0].ToString().ToLower();
+                string strLocalResult = this.strPicFile[0].ToLower();
                 int start = strLocalResult.IndexOf("pic_");
                 strLocalResult = strLocalResult.Substring(start + 4);
                 strLocalResult = strLocalResult.Substring(0, strLocalResult.Length - 4);
@@ -2658,9 +2656,9 @@ namespace UpgraderPlus
 
                     using (FileStream fs = new FileStream(strFile, FileMode.Open, FileAccess.Read))
                     {
-                        long endCrap = fs.Length;
+                        long fileLength = fs.Length;
 
-                        fs.Seek(endCrap - 18, SeekOrigin.Begin);   // seeks to the value position
+                        fs.Seek(fileLength - 18, SeekOrigin.Begin);   // seeks to the value position
                         fs.Read(payload, indexAt, intReads);  // move into buffer
                         fContents = System.Text.Encoding.UTF8.GetString(payload);
                     }
@@ -2707,9 +2705,9 @@ namespace UpgraderPlus
             {
                 if (this.blnFactoryUpgradeMode)
                 {
-                    System.Threading.Thread th1 = new System.Threading.Thread(this.HandleBinSelection);
-                    th1.SetApartmentState(System.Threading.ApartmentState.STA);
-                    th1.Start();
+                    System.Threading.Thread binSelectionThread = new System.Threading.Thread(this.HandleBinSelection);
+                    binSelectionThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                    binSelectionThread.Start();
                 }
                 else
                 {

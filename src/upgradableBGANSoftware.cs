@@ -139,34 +139,34 @@ namespace UpgraderPlus
                         {
                             BGAN.blnBootRomMode = true;
 
-                            string version_temp = string.Empty;
-                            string version_temp2;
+                            string version = string.Empty;
+                            string strVersion;
                             if (char.IsDigit(strResponse.Substring(strResponse.IndexOf("Release: ") + 16), 0))
                             {
-                                version_temp2 = strResponse.Substring(strResponse.IndexOf("Release: ") + 9, 8);
+                                strVersion = strResponse.Substring(strResponse.IndexOf("Release: ") + 9, 8);
                                 
                             }
                             else
                             {
-                                version_temp2 = strResponse.Substring(strResponse.IndexOf("Release: ") + 9, 7);
+                                strVersion = strResponse.Substring(strResponse.IndexOf("Release: ") + 9, 7);
                                
                             }
 
-                            BGAN.LogMessage(EnumLogLevel.INFO, "Version: "+version_temp2);
+                            BGAN.LogMessage(EnumLogLevel.INFO, "Version: "+strVersion);
 
-                            for (int i = 0; i < version_temp2.Length; i++)
+                            for (int i = 0; i < strVersion.Length; i++)
                             {
-                                int ascii_value = (int)version_temp2[i];
+                                int ch = strVersion[i];
                                 
-                                if ((ascii_value >= 48 && ascii_value <= 57) || ascii_value==46)
+                                if ((ch >= 48 && ch <= 57) || ch==46)
                                 {
-                                    version_temp += version_temp2[i];
+                                    version += strVersion[i];
                                 }
                             }
 
-                            currStateUI.SetBoxContent(BoxNumber.BOX1, BoxsContent.CURRENT_VERSION, version_temp);
-                            version_temp = Utility.SearchAndReplace(version_temp, ".", "_");
-                            SetCurrVersion(version_temp);
+                            currStateUI.SetBoxContent(BoxNumber.BOX1, BoxsContent.CURRENT_VERSION, version);
+                            version = Utility.SearchAndReplace(version, ".", "_");
+                            SetCurrVersion(version);
                             BGAN.SetVersion();
                             BGAN.firstbootromcheck = false;
 
@@ -466,14 +466,14 @@ namespace UpgraderPlus
                         
                     BGAN.LogMessage(EnumLogLevel.INFO, "Terminal Restore preparation: " + selectedVersion + "...");
 
-                    string strImageDirectory = "/tffs0/" + BGAN.imageDirectoryName + "/" + BGAN.binFilePrefix + selectedVersion + ".bin";
+                    string remoteFileLocation = "/tffs0/" + BGAN.imageDirectoryName + "/" + BGAN.binFilePrefix + selectedVersion + ".bin";
 
                     currStateUI.SetStatus("Restoring BGAN terminal with version " + Utility.SearchAndReplace(selectedVersion, "_", ".") + "...");
 
                     if (true == ftp.FtpConnectionSetup(true))
                     {
                         BGAN.SetMouseCursor(CursorType.CT_BUSY);
-                        RawFtpUploadBinary(strImageDirectory, selectedFilePath);
+                        RawFtpUploadBinary(remoteFileLocation, selectedFilePath);
                     }
                     else
                     {
@@ -519,15 +519,11 @@ namespace UpgraderPlus
         {
             BGAN.LogMessage(EnumLogLevel.INFO, "[Call]: createAndSendRestoreImageFile()");
             string strUploadedFilePath;
-            string strBackupFileDir;
             strUploadedFilePath = result.arg1;
-            strBackupFileDir = result.arg2;
 
             BGAN.LogMessage(EnumLogLevel.VERBOSE, "Restored Software Path: "+ strUploadedFilePath);
 
             string strNewBinaryImageFile;
-            strNewBinaryImageFile = BGAN.strHomeDirectory + BGAN.imagePointerFileName;
-
             strNewBinaryImageFile = BGAN.strHomeDirectory + BGAN.imagePointerFileName;
 
             // First write the new 'image' Contents:
@@ -537,7 +533,7 @@ namespace UpgraderPlus
             }
             catch (Exception ex)
             {
-                BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "Cannot create " + BGAN.strImageDirectory + " Error Message : " + ex.ToString());
+                BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "Cannot create " + BGAN.strImageFile + " Error Message : " + ex.ToString());
                 return;
             }
 
@@ -1012,13 +1008,13 @@ namespace UpgraderPlus
             
         }//End - rawFtpUpgradeNewBinary
 
-        private void RawFtpUploadBinary(string remoteFileLocation, string strImageDirectory)
+        private void RawFtpUploadBinary(string remoteFileLocation, string strLocalFile)
         {
             BGAN.LogMessage(EnumLogLevel.INFO, "[Call]: rawFtpUploadBinary()");
             CommunicationObject param = new CommunicationObject();
             param.command = FTPOperations.PUT.ToString();
             param.arg1 = remoteFileLocation;
-            param.arg2 = strImageDirectory;
+            param.arg2 = strLocalFile;
             BGAN.EnableProgressBar();
             ftp.BeginExecute(param);
         }
@@ -1028,18 +1024,16 @@ namespace UpgraderPlus
         {
             BGAN.LogMessage(EnumLogLevel.INFO, "[Call]: createAndSendImageFile()");
             string    strUploadedFilePath;
-            string    strBackupFileDir;
 
             if (BGAN.blniMXrelease == true)
             {
                 currStateUI.SetStatus("Uploading done.txt...");
                 strUploadedFilePath = "/ram0/swupgrade/" + BGAN.binFilePrefix + newVersion + ".hif";
-                strBackupFileDir = BGAN.strBackupDirectory + "\\" + BGAN.binFilePrefix + currVersion + ".hif";
 
                 string strNewBinaryImageFile;
                 strNewBinaryImageFile = BGAN.strHomeDirectory + "done.txt";
 
-                BGAN.strImageDirectory = strNewBinaryImageFile;
+                BGAN.strImageFile = strNewBinaryImageFile;
 
                 try
                 {
@@ -1047,49 +1041,48 @@ namespace UpgraderPlus
                 }
                 catch (Exception ex)
                 {
-                    BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "Cannot create " + BGAN.strImageDirectory + " Error Message : " + ex.ToString());
+                    BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "Cannot create " + BGAN.strImageFile + " Error Message : " + ex.ToString());
                     return;
                 }
 
 
-                if (ftp.Upload(BGAN.strImageDirectory, "/ram0/swupgrade/done.txt").Equals("NO ERROR"))
+                if (ftp.Upload(BGAN.strImageFile, "/ram0/swupgrade/done.txt").Equals("NO ERROR"))
                 {
-                    BGAN.LogMessage(EnumLogLevel.INFO, "[ Operation Complete ] : New '" + BGAN.strImageDirectory + "' file upload Successful !");
+                    BGAN.LogMessage(EnumLogLevel.INFO, "[ Operation Complete ] : New '" + BGAN.strImageFile + "' file upload Successful !");
                 }
                 else
                 {
-                    BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + BGAN.strImageDirectory + "' file upload fail (Retrying)");
+                    BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + BGAN.strImageFile + "' file upload fail (Retrying)");
                     Thread.Sleep(2000);
                     //Retry-Once - Start...
-                    if (ftp.Upload(BGAN.strImageDirectory, "/ram0/swupgrade/done.txt").Equals("NO ERROR"))
+                    if (ftp.Upload(BGAN.strImageFile, "/ram0/swupgrade/done.txt").Equals("NO ERROR"))
                     {
-                        BGAN.LogMessage(EnumLogLevel.INFO, "[ Operation Complete ] : New '" + BGAN.strImageDirectory + "' file upload Successful !");
+                        BGAN.LogMessage(EnumLogLevel.INFO, "[ Operation Complete ] : New '" + BGAN.strImageFile + "' file upload Successful !");
                     }
                     else
                     {
-                        BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + BGAN.strImageDirectory + "' file upload fail");
-                        ImageFileUploadFailed(BGAN.strImageDirectory);
+                        BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + BGAN.strImageFile + "' file upload fail");
+                        ImageFileUploadFailed(BGAN.strImageFile);
                         return;
                     }
                     //Retry-Once - End...
                 }//End-else
 
-                if (File.Exists(BGAN.strImageDirectory))
+                if (File.Exists(BGAN.strImageFile))
                 {
                     BGAN.LogMessage(EnumLogLevel.DETAIL, "Deleting generated // done.txt // from PC.");
-                    File.Delete(BGAN.strImageDirectory);
+                    File.Delete(BGAN.strImageFile);
                 }
             }
             else
             {
                 currStateUI.SetStatus("Uploading Image file... ");
                 strUploadedFilePath = "/tffs0/" + BGAN.imageDirectoryName + "/" + BGAN.binFilePrefix + newVersion + ".bin";
-                strBackupFileDir = BGAN.strBackupDirectory + "\\" + BGAN.binFilePrefix + currVersion + ".bin";
 
                 string strNewBinaryImageFile;
                 strNewBinaryImageFile = BGAN.strHomeDirectory + BGAN.imagePointerFileName;
 
-                BGAN.strImageDirectory = strNewBinaryImageFile;
+                BGAN.strImageFile = strNewBinaryImageFile;
                 // First write the new 'image' Contents:
                 try
                 {
@@ -1097,12 +1090,12 @@ namespace UpgraderPlus
                 }
                 catch (Exception ex)
                 {
-                    BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "Cannot create " + BGAN.strImageDirectory + " Error Message : " + ex.ToString());
+                    BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "Cannot create " + BGAN.strImageFile + " Error Message : " + ex.ToString());
                     return;
                 }
 
                 // Second upload 'image' file:
-                if (ftp.Upload(BGAN.strImageDirectory, "/tffs0/" + BGAN.imagePointerFileName).Equals("NO ERROR"))
+                if (ftp.Upload(BGAN.strImageFile, "/tffs0/" + BGAN.imagePointerFileName).Equals("NO ERROR"))
                 {
                     BGAN.LogMessage(EnumLogLevel.INFO, "[ Operation Complete ] : New '" + strNewBinaryImageFile + "' file upload Successful !");
                 }
@@ -1111,7 +1104,7 @@ namespace UpgraderPlus
                     BGAN.LogMessage(EnumLogLevel.ERROR_REPORT, "[ Upgrade Error ] : new '" + strNewBinaryImageFile + "' file upload fail (Retrying)");
                     Thread.Sleep(2000);
                     //Retry-Once - Start...
-                    if (ftp.Upload(BGAN.strImageDirectory, "/tffs0/" + BGAN.imagePointerFileName).Equals("NO ERROR"))
+                    if (ftp.Upload(BGAN.strImageFile, "/tffs0/" + BGAN.imagePointerFileName).Equals("NO ERROR"))
                     {
                         BGAN.LogMessage(EnumLogLevel.INFO, "[ Operation Complete ] : New '" + strNewBinaryImageFile + "' file upload Successful !");
                     }
@@ -1243,11 +1236,6 @@ namespace UpgraderPlus
             if (BGAN.blnHasImageFile == true)
             {
                 strCurrentReleasedBin = BGAN.strCurrentExecutable;
-                int iLength = BGAN.strCurrentExecutable.Length;
-
-                int iIndex = BGAN.strCurrentExecutable.IndexOf(strBinPreFix);
-               
-                
                 int iStartIndex = BGAN.strCurrentExecutable.IndexOf(strBinPreFix);
                 
                 remoteFileLocation = BGAN.strCurrentExecutable.Substring(iStartIndex);

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using UpgraderPlus;
 using System.Timers;
 
 namespace UpgraderPlus
@@ -31,7 +30,7 @@ namespace UpgraderPlus
             tmrPicUpgResetDelay = new System.Timers.Timer();
             tmrPicUpgResetDelay.Interval = 26000d;
             tmrPicUpgResetDelay.AutoReset = false;
-            tmrPicUpgResetDelay.Elapsed += HandPicUpgResetDelay;
+            tmrPicUpgResetDelay.Elapsed += HandlePicUpgResetDelay;
 
             tmrPicUpgrCnt = new System.Timers.Timer();
             tmrPicUpgrCnt.Interval = 20000d;
@@ -141,7 +140,7 @@ namespace UpgraderPlus
         {
             string cleanedTelnetInput = obj.listString[0];
 
-            String astrSendData;
+            String strSendData;
             BGAN.LogMessage(EnumLogLevel.DETAIL, "__________________________________________");
             BGAN.LogMessage(EnumLogLevel.DETAIL, "processTelnetData()");
             BGAN.SetMouseCursor(CursorType.CT_BUSY);
@@ -153,9 +152,9 @@ namespace UpgraderPlus
 
                     if (cleanedTelnetInput.Contains("login:") || cleanedTelnetInput.Contains("Username:"))
                     {
-                        astrSendData = "bganuser\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "bganuser\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_UNAME_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
                         return;
@@ -164,9 +163,9 @@ namespace UpgraderPlus
                     if (cleanedTelnetInput.Contains("[BSP 2C]") || 
                         cleanedTelnetInput.Contains("[BSP 2A]") && cleanedTelnetInput.Contains("Username:")) 
                     {
-                        astrSendData = "bganuser\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "bganuser\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_UNAME_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
                         return;
@@ -176,9 +175,9 @@ namespace UpgraderPlus
                     {
                         BGAN.LogMessage(EnumLogLevel.INFO, "Connect outcome:" + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
                         
-                        astrSendData = "cd \"/tffs0/\"\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "cd \"/tffs0/\"\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_LOGGEDIN;
 
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -198,9 +197,9 @@ namespace UpgraderPlus
                     BGAN.LogMessage(EnumLogLevel.INFO, " ----------- STATE: PIC_UPG_STATE_PREP_UNAME_SENT");
                     if (cleanedTelnetInput.Contains("Password:"))
                     {
-                        astrSendData = "<telnet-password>\r\n";
+                        strSendData = "<telnet-password>\r\n";
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "Sending Password..");
-                        telnet.Send(astrSendData);
+                        telnet.Send(strSendData);
 
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_PASSWD_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -217,9 +216,9 @@ namespace UpgraderPlus
                     {
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "Connect outcome :"  + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
 
-                        astrSendData = "cd \"/tffs0/\"\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "cd \"/tffs0/\"\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_LOGGEDIN;
                        
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -235,9 +234,9 @@ namespace UpgraderPlus
                     BGAN.SetMouseCursor(CursorType.CT_BUSY);
                     if (cleanedTelnetInput.Contains("value = 0 = 0x0"))
                     {
-                        astrSendData = "pic_data_show\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "pic_data_show\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
 
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_CHECK_BATT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -258,9 +257,9 @@ namespace UpgraderPlus
                     if (cleanedTelnetInput.Contains("BATT_PRESENT=0") || cleanedTelnetInput.Contains("FAIL") || cleanedTelnetInput.Contains("ERROR"))
                     {
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "cd outcome: " + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
-                        astrSendData = "copy \"" + BGAN.imagePointerFileName + "\"\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "copy \"" + BGAN.imagePointerFileName + "\"\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
 
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_CHK_IMG;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -300,9 +299,9 @@ namespace UpgraderPlus
 
                     if (cleanedTelnetInput.Contains("value = 0 = 0x0"))
                     {
-                        astrSendData = "mv \"" + BGAN.imagePointerFileName + "\",\"uimage.txt\"\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "mv \"" + BGAN.imagePointerFileName + "\",\"uimage.txt\"\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_BKUP_IMG;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
 
@@ -312,9 +311,9 @@ namespace UpgraderPlus
                     }
                     else if (cleanedTelnetInput.Contains("value = -1 = 0xffffffff"))
                     {
-                        astrSendData = "printf \"dummy_file_name \" > " + BGAN.imagePointerFileName + "\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "printf \"dummy_file_name \" > " + BGAN.imagePointerFileName + "\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_CREATE_XIMG;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
 
@@ -332,9 +331,9 @@ namespace UpgraderPlus
 
                     if (cleanedTelnetInput.Contains("value = 0 = 0x0"))
                     {
-                        astrSendData = "printf \"dummy_file_name \" > " + BGAN.imagePointerFileName + "\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "printf \"dummy_file_name \" > " + BGAN.imagePointerFileName + "\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PREP_CREATE_XIMG;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
 
@@ -371,9 +370,9 @@ namespace UpgraderPlus
 
                     if (cleanedTelnetInput.Contains("login:") || cleanedTelnetInput.Contains("Username:"))
                     {
-                        astrSendData = "bganuser\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "bganuser\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_UNAME_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
                         return;
@@ -381,9 +380,9 @@ namespace UpgraderPlus
                     if (cleanedTelnetInput.Contains("[BSP 2C]") || 
                         cleanedTelnetInput.Contains("[BSP 2A]") && cleanedTelnetInput.Contains("Username:")) 
                     {
-                        astrSendData = "bganuser\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "bganuser\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_UNAME_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
                         return;
@@ -392,10 +391,10 @@ namespace UpgraderPlus
                     {
                         BGAN.LogMessage(EnumLogLevel.INFO, "Connect outcome:" + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
 
-                        astrSendData = "cd \"/tffs0/\"\r\n";
+                        strSendData = "cd \"/tffs0/\"\r\n";
 
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_LOGGEDIN;
 
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -413,9 +412,9 @@ namespace UpgraderPlus
                     BGAN.LogMessage(EnumLogLevel.INFO, " ----------- STATE: PIC_UPG_STATE_UNAME_SENT");
                     if (cleanedTelnetInput.Contains("Password:"))
                     {
-                        astrSendData = "<telnet-password>\r\n";
+                        strSendData = "<telnet-password>\r\n";
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "Sending Password..");
-                        telnet.Send(astrSendData);
+                        telnet.Send(strSendData);
 
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_PASSWD_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -432,10 +431,10 @@ namespace UpgraderPlus
                     {
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "Connect outcome :"  + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
 
-                        astrSendData = "cd \"/tffs0/\"; copy \"uimage.txt\"\r\n";
+                        strSendData = "cd \"/tffs0/\"; copy \"uimage.txt\"\r\n";
 
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_LOGGEDIN;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
 
@@ -451,9 +450,9 @@ namespace UpgraderPlus
                     if (cleanedTelnetInput.Contains("value = -1 = 0xffffffff"))
                     {
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "cd outcome: " + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
-                        astrSendData = "rm \"" + BGAN.imagePointerFileName + "\"\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "rm \"" + BGAN.imagePointerFileName + "\"\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_RECOVER_IMG;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
                         currStateUI.SetStatus("Recovering Image. ");
@@ -463,9 +462,9 @@ namespace UpgraderPlus
                     if (cleanedTelnetInput.Contains("value = 0 = 0x0"))
                     {
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "cd/copy outcome: " + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
-                        astrSendData = "mv \"uimage.txt\", \"" + BGAN.imagePointerFileName + "\"\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "mv \"uimage.txt\", \"" + BGAN.imagePointerFileName + "\"\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_RECOVER_IMG;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
                         currStateUI.SetStatus("Recovering Image. ");
@@ -481,9 +480,9 @@ namespace UpgraderPlus
                     if (cleanedTelnetInput.Contains("value = 0 = 0x0"))
                     {
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "cd outcome: " + Utility.DataDump(cleanedTelnetInput, cleanedTelnetInput.Length));
-                        astrSendData = "pic_driver_reflash 1\r\n";
-                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(astrSendData, astrSendData.Length));
-                        telnet.Send(astrSendData);
+                        strSendData = "pic_driver_reflash 1\r\n";
+                        BGAN.LogMessage(EnumLogLevel.DETAIL, Utility.DataOut(strSendData, strSendData.Length));
+                        telnet.Send(strSendData);
                         
                         BGAN.picUpgradeState = EnumPicUpgradeState.PIC_UPG_STATE_REFLASH_SENT;
                         BGAN.LogMessage(EnumLogLevel.DETAIL, "mobility.picUpgradeState = " + Utility.Util_PicUpgStateString(BGAN.picUpgradeState));
@@ -567,9 +566,9 @@ namespace UpgraderPlus
             BGAN.blnRetryVersionFetch = false;
             BGAN.ResetTerminal();
         }
-        private void HandPicUpgResetDelay(Object sender, System.EventArgs e) 
+        private void HandlePicUpgResetDelay(Object sender, System.EventArgs e) 
         {
-            BGAN.LogMessage(EnumLogLevel.VERBOSE, ">> HandPicUpgResetDelay()");
+            BGAN.LogMessage(EnumLogLevel.VERBOSE, ">> HandlePicUpgResetDelay()");
             tmrPicUpgResetDelay.Stop();
             BGAN.UpgradeComplete();
             tmrPicUpgrCnt.Stop();

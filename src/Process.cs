@@ -358,8 +358,6 @@ namespace UpgraderPlus
                         using (reader = new System.IO.StreamReader(response.GetResponseStream()))
                         {
                             args.status = reader.ReadToEnd();
-                            reader.Close();
-                            response.Close();
                         }
                         retryFTP = false;
                         break;
@@ -382,8 +380,6 @@ namespace UpgraderPlus
                             {
                                 args.listString.Add(line);
                             }
-                            reader.Close();
-                            response.Close();
                         }
                         retryFTP = false;
                         break;
@@ -438,9 +434,6 @@ namespace UpgraderPlus
                                 terminal.ReportProgress((int)n);
 
                             }
-
-                            fileReader.Dispose();
-                            requestStream.Dispose();
                         }
                         response = (System.Net.FtpWebResponse)request.GetResponse();
                         response.Close();

@@ -1158,7 +1158,7 @@ namespace UpgraderPlus
         // The image or done file did not reach the terminal: it keeps its release, so it is not reset.
         private void ImageFileUploadFailed(string strLocalFile)
         {
-            File.Delete(strLocalFile);
+            Utility.DeleteLocalFile(strLocalFile);
             BGAN.blnIsRestoreInProgress = false;
             BGAN.DisableProgressBar();
             BGAN.UI_UpdateUIUpgProgressState(EnumUpgradeProgressState.UPG_PROGRESS_IDLE);
